@@ -1,0 +1,10 @@
+using System;
+using UnityEngine;
+
+[Serializable]
+public class Partner
+{
+    public string name;
+    public int age;
+    public Sprite spriteImage;
+}
