@@ -163,8 +163,8 @@ public class GameplayManager : MonoBehaviour
     public void ResetBtnClicked()
     {
         selectedVehicle.transform.rotation = Quaternion.identity;
-        // Moves the vehicle to two units above this manager, not to the level's start position.
-        selectedVehicle.transform.position = new Vector3(transform.position.x, transform.position.y + 2, transform.position.z);
+        // Lifts the vehicle two units above where it stands.
+        selectedVehicle.transform.position = new Vector3(selectedVehicle.transform.position.x, selectedVehicle.transform.position.y + 2, selectedVehicle.transform.position.z);
         Debug.Log("i m in ResetBtnClicked");
     }
 

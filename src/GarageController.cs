@@ -167,6 +167,7 @@ public class GarageController : MonoBehaviour
 
                 i++;
             }
+            StartCoroutine(ColorSelectionCoroutine());
         }
     }
 
