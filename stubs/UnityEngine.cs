@@ -335,13 +335,7 @@ namespace UnityEngine
         public static string path = "PlayerPrefs.txt";
         internal static Dictionary<string, string> prefs;
 
-        static Dictionary<string, string> Prefs
-        {
-            get
-            {
-                return prefs ??= File.Exists(path) ? File.ReadAllLines(path).Select(l => l.Split('=', 2)).ToDictionary(p => p[0], p => p[1]) : new Dictionary<string, string>();
-            }
-        }
+        static Dictionary<string, string> Prefs => prefs ??= File.Exists(path) ? File.ReadAllLines(path).Select(l => l.Split('=', 2)).ToDictionary(p => p[0], p => p[1]) : new Dictionary<string, string>();
 
         public static bool HasKey(string key) => Prefs.ContainsKey(key);
 
@@ -384,7 +378,7 @@ namespace UnityEngine
                 float enter = 0, leave = 1;
                 for (int i = 0; i < 3; i++)
                 {
-                    float low = box.transform.position[i] + box.center[i] - box.size[i] / 2, high = low + box.size[i];
+                    float low = box.transform.position[i] - box.size[i] / 2, high = low + box.size[i];
                     float t1 = (low - start[i]) / d[i], t2 = (high - start[i]) / d[i];
                     if (d[i] == 0 && (start[i] < low || start[i] > high))
                     {
@@ -414,7 +408,6 @@ namespace UnityEngine
 
     public class BoxCollider : Collider
     {
-        public Vector3 center;
         public Vector3 size = new Vector3(1, 1, 1);
     }
 
