@@ -75,13 +75,13 @@ public class DragMouseOrbit : MonoBehaviour
 
             distance = Mathf.Clamp(distance - Input.GetAxis("Mouse ScrollWheel") * 5, distanceMin, distanceMax);
             RaycastHit hit;
-            // When geometry on Layermask lies between target and camera, the hit distance is
-            // subtracted so the camera is pulled in.
+            // When geometry on Layermask lies between target and camera, the camera is pulled in
+            // to the hit distance.
             if (Physics.Linecast(target.position, transform.position, out hit, Layermask))
             {
                 // This lowers the stored distance itself, so the camera does not spring back out
                 // once the obstruction clears.
-                distance -= hit.distance;
+                distance = hit.distance;
             }
             Vector3 negDistance = new Vector3(0.0f, 0.0f, -distance);
             Vector3 position = rotation * negDistance + target.position;

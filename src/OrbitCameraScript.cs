@@ -39,9 +39,9 @@ public class OrbitCameraScript : MonoBehaviour {
         currentRotation.z = 0;
         this.transform.eulerAngles = currentRotation;
             
-        // Yaw is around world up and pitch around world left, then LookAt re-aims at the target.
+        // Yaw is around world up and pitch around the camera's left, then LookAt re-aims at the target.
         this.transform.RotateAround(target, Vector3.up, y_rotate);
-        this.transform.RotateAround(target, Vector3.left, x_rotate);
+        this.transform.RotateAround(target, -this.transform.right, x_rotate);
         this.transform.LookAt(target);
     }
 }

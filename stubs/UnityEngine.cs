@@ -191,6 +191,8 @@ namespace UnityEngine
             set { rotation = Quaternion.Euler(value.x, value.y, value.z); }
         }
 
+        public Vector3 right => rotation * new Vector3(1, 0, 0);
+
         public void RotateAround(Vector3 point, Vector3 axis, float angle)
         {
             var turn = Num.Quaternion.CreateFromAxisAngle(Num.Vector3.Normalize(axis), angle * Mathf.Deg2Rad);
@@ -235,6 +237,8 @@ namespace UnityEngine
         public static Vector3 operator +(Vector3 a, Vector3 b) => Num.Vector3.Add(a, b);
 
         public static Vector3 operator -(Vector3 a, Vector3 b) => Num.Vector3.Subtract(a, b);
+
+        public static Vector3 operator -(Vector3 a) => Num.Vector3.Negate(a);
 
         public override string ToString() => FormattableString.Invariant($"({x:F2}, {y:F2}, {z:F2})");
     }

@@ -334,6 +334,10 @@ public class GameTests
         Vector3 released = cam.position;
         Wait(0.5f);
         Assert.Equal(released, cam.position);
+        Mouse(true, 0, 1);
+        Wait(1 / 60f);
+        Vector3 from = released - target, to = cam.position - target;
+        Assert.Equal(0, from.x * to.z - from.z * to.x, 3);
     }
 
     [Fact]
