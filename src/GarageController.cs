@@ -8,7 +8,6 @@ public class GarageController : MonoBehaviour
 
     public static GarageController Instance { get; private set; }
 
-    [HideInInspector]
     void Awake()
     {
         if (Instance == null)

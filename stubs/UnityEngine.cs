@@ -12,7 +12,6 @@ using Num = System.Numerics;
 namespace UnityEngine
 {
     public class SerializeField : Attribute { }
-    public class HideInInspector : Attribute { }
 
     public class AddComponentMenu : Attribute
     {
