@@ -50,7 +50,7 @@ public class FPSCalculator : MonoBehaviour {
 			int frameCount = Time.frameCount - lastFrameCount;
 
 			// Display it
-			FramesPerSec = Mathf.RoundToInt(frameCount / (float)timeSpan);
+			FramesPerSec = Mathf.RoundToInt(frameCount / timeSpan);
 			if (textUI)
 			{
 				textUI.text = this.FramesPerSec.ToString() + " fps";

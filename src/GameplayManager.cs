@@ -75,7 +75,7 @@ public class GameplayManager : MonoBehaviour
 
         initCar();
         initLevels();
-        ringsText.text = (levelRings).ToString() + "/" + levelsInfo[levelNo].totalRings;
+        ringsText.text = levelRings.ToString() + "/" + levelsInfo[levelNo].totalRings;
 
         //initialise by fetching from levelinfo
         levelTotalScore.text = levelScore.ToString("F1") + "/" + levelsInfo[levelNo].minScoretoCompleteLevel.ToString();
@@ -148,7 +148,7 @@ public class GameplayManager : MonoBehaviour
     void initCar()
     {
         Debug.Log("Level no " + levelNo + "and position = " + levelsInfo[levelNo].playerPosition.position);
-        selectedVehicle = Instantiate(playerVehicle, levelsInfo[levelNo].playerPosition.position, levelsInfo[levelNo].playerPosition.rotation) as GameObject;
+        selectedVehicle = Instantiate(playerVehicle, levelsInfo[levelNo].playerPosition.position, levelsInfo[levelNo].playerPosition.rotation);
     }
 
     void ShowInstructionPanel()

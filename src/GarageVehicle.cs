@@ -9,7 +9,7 @@ public class GarageVehicle : MonoBehaviour
         {
             // The trigger sits on a child, so the parent is passed to match the entries in
             // _vehicles.
-            GarageController.Instance.SetAboutToSelectVehicle((transform.parent.gameObject));
+            GarageController.Instance.SetAboutToSelectVehicle(transform.parent.gameObject);
             GarageController.Instance.ShowVehicleSelPanel();
         }
     }

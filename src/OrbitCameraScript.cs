@@ -20,7 +20,7 @@ public class OrbitCameraScript : MonoBehaviour {
     {
         if (Input.GetMouseButton(0))
         {
-            Vector3 target = new Vector3(Target.transform.position.x, Target.transform.position.y, Target.transform.position.z);
+            Vector3 target = Target.transform.position;
             Debug.Log("target" +target);
             float y_rotate = Input.GetAxis("Mouse X") * RotateAmount;
             float x_rotate = Input.GetAxis("Mouse Y") * RotateAmount;
