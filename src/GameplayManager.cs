@@ -63,9 +63,9 @@ public class GameplayManager : MonoBehaviour
         RccCanvas.SetActive(false);
         GameplayCanvas.SetActive(false);
 
-        // SelectedLevel indexes both levels and levelsInfo, so the two arrays must stay the same
-        // length and order.
-        levelNo = PlayerPrefs.GetInt("SelectedLevel", 0);
+        // The selected environment indexes both levels and levelsInfo, so the two arrays must stay
+        // the same length and order.
+        levelNo = PlayerPrefs.GetInt(ConstantIdentifiers.Selected_Enviroment, 0);
 
         Debug.Log("Start Func ");
         Debug.Log("Level no " + levelNo + "and position = " + levelsInfo[levelNo].playerPosition.position);
