@@ -29,7 +29,7 @@ public class RollingCamera : MonoBehaviour
         }
     }
 
-    IEnumerator DisabeRollingCamCoroutine()
+    IEnumerator DisableRollingCamCoroutine()
     {
         StartCoroutine(GameplayManager.Instance.CameraFadeCoroutine());
 
@@ -41,6 +41,6 @@ public class RollingCamera : MonoBehaviour
 
     void DisableRollingCam()
     {
-        StartCoroutine(DisabeRollingCamCoroutine());
+        StartCoroutine(DisableRollingCamCoroutine());
     }
 }
