@@ -25,9 +25,7 @@ public class OrbitCameraScript : MonoBehaviour {
             float y_rotate = Input.GetAxis("Mouse X") * RotateAmount;
             float x_rotate = Input.GetAxis("Mouse Y") * RotateAmount;
 
-            
-                OrbitCamera(target, y_rotate, x_rotate);
-            
+            OrbitCamera(target, y_rotate, x_rotate);
         }
     }
 

@@ -47,10 +47,10 @@ public class PartnerSelection : MonoBehaviour
         // The 0.7 s wait outlasts the 0.6 s fade-out, so the content swaps while invisible.
         if (playFadeAnim)
         {
-           partnerImageUI.DOFade(0, 0.6f);
+            partnerImageUI.DOFade(0, 0.6f);
             partnerAgeUI.DOFade(0, 0.6f);
             partnerNameUI.DOFade(0, 0.6f);
-               yield return new WaitForSeconds(0.7f);
+            yield return new WaitForSeconds(0.7f);
         }
 
         partnerNameUI.text = _name;
